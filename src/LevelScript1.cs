@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -15,6 +16,7 @@ public class LevelScript1 : MonoBehaviour
 	public List<GameObject> levelPrefab;
 	public List<GameObject> spawnPoints;
 	public List<GameObject> ammoSpawnPoints;
+	public GameObject levelPanel;
 	private GameObject currentSpawnPoint;
 
 	private float spawnTime = 20;
@@ -192,6 +194,16 @@ public class LevelScript1 : MonoBehaviour
 		{
 			Application.LoadLevel(0);
 		}
+	}
+
+	/// <summary>
+	/// Shows the level panel, then after 3 seconds loads this scene again to play the saved next level.
+	/// </summary>
+	IEnumerator ShowLevelPanel()
+	{
+		levelPanel.SetActive(true);
+		yield return new WaitForSeconds(3);
+		Application.LoadLevel(Application.loadedLevelName);
 	}
 
 
