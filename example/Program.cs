@@ -42,10 +42,6 @@ public static class Program
 		}
 	}
 
-	/// <summary>
-	/// The survival arena: HUD, terrain under the ammo drop area, the player, and LevelScript with its doors
-	/// and prefabs.
-	/// </summary>
 	static void Arena()
 	{
 		Menu();
@@ -62,10 +58,6 @@ public static class Program
 		level.gameObject.SetActive(true);
 	}
 
-	/// <summary>
-	/// The campaign: HUD, LevelScript1 with the player as a prefab, two levels, doors, ammo points and the
-	/// level panel.
-	/// </summary>
 	static void Level()
 	{
 		Menu();
@@ -109,9 +101,6 @@ public static class Program
 		menu.loadingImage = New("LoadingImage", menu.transform, default, false);
 	}
 
-	/// <summary>
-	/// The player outside the drop area: three magazine weapons, the shotgun and the bat, holding the bat.
-	/// </summary>
 	static GameObject Player(bool prefab)
 	{
 		GameObject player = New("FPSPlayer", null, new Vector3(0, 1, 0));
@@ -143,9 +132,6 @@ public static class Program
 		return weapon.gameObject;
 	}
 
-	/// <summary>
-	/// Four doors, each with its spawn point as a child.
-	/// </summary>
 	static List<GameObject> Doors()
 	{
 		List<GameObject> points = new List<GameObject>();

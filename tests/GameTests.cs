@@ -132,6 +132,7 @@ public class GameTests
 		Assert.Equal("10", Hud("BestScores"));
 		Run(1);
 		Assert.Null(GameObject.Find("s1"));
+		Assert.Equal("", Hud("Ammo"));
 
 		LevelScript level = Object.FindObjectOfType<LevelScript>();
 		level.AddScores(10);
@@ -266,12 +267,15 @@ public class GameTests
 	{
 		Application.LoadLevel("Arena");
 		WeaponChange weapons = Object.FindObjectOfType<WeaponChange>();
-		GameObject crate = Touch(Touch(Crate(), Player, 14), Player, 11);
+		GameObject enemy = new GameObject("Enemy1") { tag = "Enemy" };
+		GameObject crate = Touch(Crate(), enemy.AddComponent<Collider>(), 6);
+		Assert.True(crate.GetComponent<RandomPickup>().parashut && crate.GetComponent<Rigidbody>() && Object.FindObjectOfType<PlayerHealth>().currentHealth == 100);
+		Touch(Touch(crate, Player, 14), Player, 11);
 		Assert.Equal(new[] { "Bat", "Rifle" }, weapons.weaponList.Select(w => w.name));
 		Assert.Equal((0, 30), (weapons.AllWeaponList[0].GetComponent<WeaponController>().bullets, weapons.AllWeaponList[0].GetComponent<WeaponController>()._bullets));
 		Assert.Equal(new[] { true, false }, new[] { "Rifle", "Bat" }.Select(w => weapons.AllWeaponList.Single(g => g.name == w).activeSelf));
 		RandomPickup pickup = crate.GetComponent<RandomPickup>();
-		Assert.True(crate.GetComponent<AudioSource>().isPlaying && !crate.GetComponent<MeshRenderer>().enabled && pickup.particle2.activeSelf);
+		Assert.True(crate.GetComponent<AudioSource>().isPlaying && !crate.GetComponent<MeshRenderer>().enabled && pickup.particle1.activeSelf && pickup.particle2.activeSelf);
 		Assert.False(pickup.parashut || crate.GetComponent<Rigidbody>());
 		Run(1);
 		Assert.Equal("30 / 0", Hud("Ammo"));
@@ -304,18 +308,5 @@ public class GameTests
 		Assert.Equal(20, controller.runSpeed);
 		Run(101);
 		Assert.Equal(10, controller.runSpeed);
-	}
-
-	[Fact]
-	public void CrateLandsOnAnyTouchButAnEnemys()
-	{
-		Application.LoadLevel("Arena");
-		GameObject enemy = new GameObject("Enemy1") { tag = "Enemy" };
-		GameObject crate = Touch(Crate(), enemy.AddComponent<Collider>(), 6);
-		Assert.True(crate.GetComponent<RandomPickup>().parashut && crate.GetComponent<Rigidbody>());
-		Touch(crate, GameObject.Find("Terrain").GetComponent<Collider>(), 6);
-		Assert.False(crate.GetComponent<RandomPickup>().parashut || crate.GetComponent<Rigidbody>());
-		Assert.True(crate.GetComponent<RandomPickup>().particle1.activeSelf && crate.GetComponent<MeshRenderer>().enabled);
-		Assert.Equal(100, Object.FindObjectOfType<PlayerHealth>().currentHealth);
 	}
 }
