@@ -23,9 +23,15 @@ namespace UnityEngine
 			copy.name += "(Clone)";
 			copy.transform.position = position;
 			foreach (var (old, made) in map)
+			{
 				for (var type = old.GetType(); old is Component and not Transform && type != typeof(Object); type = type.BaseType)
+				{
 					foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
 						field.SetValue(made, Remap(field.GetValue(old), map));
+					}
+				}
+			}
 			copy.Enable();
 			return copy;
 		}
@@ -38,9 +44,13 @@ namespace UnityEngine
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			foreach (var component in original.components.Skip(1))
+			{
 				copy.components.Add((Component)(map[component] = Activator.CreateInstance(component.GetType())));
+			}
 			foreach (var child in original.Children.ToList())
+			{
 				Copy(child, copy.transform, map);
+			}
 			return copy;
 		}
 
@@ -50,7 +60,9 @@ namespace UnityEngine
 			{
 				var copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (var item in list)
+				{
 					copy.Add(Remap(item, map));
+				}
 				return copy;
 			}
 			return value != null && map.TryGetValue(value, out var made) ? made : value;
@@ -59,15 +71,21 @@ namespace UnityEngine
 		public static void Destroy(Object obj)
 		{
 			if (!obj)
+			{
 				return;
+			}
 			obj.destroyed = true;
 			if (obj is Component component)
+			{
 				component.gameObject.components.Remove(component);
+			}
 			else if (obj is GameObject gameObject)
 			{
 				GameObject.all.Remove(gameObject);
 				foreach (var child in gameObject.Children.ToList())
+				{
 					Destroy(child);
+				}
 			}
 		}
 
@@ -122,22 +140,30 @@ namespace UnityEngine
 			var enable = value && !activeSelf;
 			activeSelf = value;
 			if (enable)
+			{
 				Enable();
+			}
 		}
 
 		internal void Enable()
 		{
 			if (!activeInHierarchy)
+			{
 				return;
+			}
 			SendMessage("OnEnable");
 			foreach (var child in Children.ToList())
+			{
 				child.Enable();
+			}
 		}
 
 		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (var component in components.ToList())
+			{
 				component.Message(methodName, value);
+			}
 		}
 	}
 
@@ -150,11 +176,13 @@ namespace UnityEngine
 		internal void Message(string methodName, object value)
 		{
 			for (var type = GetType(); type != null; type = type.BaseType)
+			{
 				if (type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is MethodInfo method)
 				{
 					method.Invoke(this, value == null ? null : new[] { value });
 					return;
 				}
+			}
 		}
 	}
 
@@ -207,7 +235,9 @@ namespace UnityEngine
 			{
 				float low = box.transform.position[i] - box.size[i] / 2 - origin[i], high = low + box.size[i];
 				if (direction[i] == 0 && (low > 0 || high < 0))
+				{
 					return float.MaxValue;
+				}
 				if (direction[i] != 0)
 				{
 					near = Math.Max(near, Math.Min(low / direction[i], high / direction[i]));
@@ -290,7 +320,9 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			foreach (var g in GameObject.all.Where(g => !g.Root.kept).ToList())
+			{
 				Object.Destroy(g);
+			}
 			loadedLevelName = name;
 			Host.onLoad?.Invoke(name);
 		}
@@ -307,11 +339,17 @@ namespace UnityEngine
 		public bool Advance(float dt)
 		{
 			if (!owner)
+			{
 				return false;
+			}
 			if ((wait -= dt) > 0)
+			{
 				return true;
+			}
 			if (!steps.MoveNext())
+			{
 				return false;
+			}
 			wait = (steps.Current as WaitForSeconds)?.seconds ?? 0;
 			return true;
 		}
@@ -328,13 +366,16 @@ namespace UnityEngine
 		{
 			var routine = new Routine { owner = owner, steps = steps };
 			if (routine.Advance(0))
+			{
 				routines.Add(routine);
+			}
 		}
 
 		public static void Frame(float dt)
 		{
 			Time.deltaTime = dt;
 			foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>())
+			{
 				if (behaviour && behaviour.enabled)
 				{
 					if (!behaviour.started)
@@ -344,9 +385,14 @@ namespace UnityEngine
 					}
 					behaviour.Message("Update", null);
 				}
+			}
 			foreach (var routine in routines.ToList())
+			{
 				if (!routine.Advance(dt))
+				{
 					routines.Remove(routine);
+				}
+			}
 		}
 
 		public static void Reset()
