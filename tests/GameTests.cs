@@ -271,9 +271,9 @@ public class GameTests
 		GameObject crate = Touch(Crate(), enemy.AddComponent<Collider>(), 6);
 		Assert.True(crate.GetComponent<RandomPickup>().parashut && crate.GetComponent<Rigidbody>() && Object.FindObjectOfType<PlayerHealth>().currentHealth == 100);
 		Touch(Touch(crate, Player, 14), Player, 11);
+		WeaponController rifle = weapons.AllWeaponList[0].GetComponent<WeaponController>();
 		Assert.Equal(new[] { "Bat", "Rifle" }, weapons.weaponList.Select(w => w.name));
-		Assert.Equal((0, 30), (weapons.AllWeaponList[0].GetComponent<WeaponController>().bullets, weapons.AllWeaponList[0].GetComponent<WeaponController>()._bullets));
-		Assert.Equal(new[] { true, false }, new[] { "Rifle", "Bat" }.Select(w => weapons.AllWeaponList.Single(g => g.name == w).activeSelf));
+		Assert.Equal((0, 30, true, false), (rifle.bullets, rifle._bullets, rifle.gameObject.activeSelf, weapons.AllWeaponList[4].activeSelf));
 		RandomPickup pickup = crate.GetComponent<RandomPickup>();
 		Assert.True(crate.GetComponent<AudioSource>().isPlaying && !crate.GetComponent<MeshRenderer>().enabled && pickup.particle1.activeSelf && pickup.particle2.activeSelf);
 		Assert.False(pickup.parashut || crate.GetComponent<Rigidbody>());
@@ -288,8 +288,9 @@ public class GameTests
 	{
 		Application.LoadLevel("Arena");
 		WeaponChange weapons = Object.FindObjectOfType<WeaponChange>();
+		ShotgunController shotgun = weapons.AllWeaponList[3].GetComponent<ShotgunController>();
 		Touch(Crate(), Player, 11);
-		Assert.Equal((0, 6, true), (weapons.AllWeaponList[3].GetComponent<ShotgunController>().bullets, weapons.AllWeaponList[3].GetComponent<ShotgunController>()._bullets, weapons.AllWeaponList[3].activeSelf));
+		Assert.Equal((0, 6, true), (shotgun.bullets, shotgun._bullets, shotgun.gameObject.activeSelf));
 		Touch(Crate(), Player, 11);
 		Assert.Equal("6 / 6", Hud("Ammo"));
 		Touch(Crate(), Player, 14);
