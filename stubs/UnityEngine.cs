@@ -22,9 +22,9 @@ namespace UnityEngine
 			var copy = Copy(original, null, map);
 			copy.name += "(Clone)";
 			copy.transform.position = position;
-			foreach (var (old, made) in map)
+			foreach (var (old, made) in map.Where(pair => pair.Key is Component and not Transform))
 			{
-				for (var type = old.GetType(); old is Component and not Transform && type != typeof(Object); type = type.BaseType)
+				for (var type = old.GetType(); type != typeof(Object); type = type.BaseType)
 				{
 					foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
@@ -173,16 +173,18 @@ namespace UnityEngine
 		internal override bool Gone => destroyed || gameObject.destroyed;
 		public Transform transform => gameObject.transform;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		internal void Message(string methodName, object value)
+		internal object Message(string methodName, object value) => Method(methodName)?.Invoke(this, value == null ? null : new[] { value });
+
+		MethodInfo Method(string methodName)
 		{
 			for (var type = GetType(); type != null; type = type.BaseType)
 			{
 				if (type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is MethodInfo method)
 				{
-					method.Invoke(this, value == null ? null : new[] { value });
-					return;
+					return method;
 				}
 			}
+			return null;
 		}
 	}
 
@@ -200,7 +202,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public void StartCoroutine(string methodName) => Host.Run(this, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+		public void StartCoroutine(string methodName) => Host.Run(this, (IEnumerator)Message(methodName, null));
 	}
 
 	public class WaitForSeconds
