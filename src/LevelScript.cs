@@ -19,10 +19,10 @@ public class LevelScript : MonoBehaviour
 	/// above a2 the heaviest wave.
 	/// </summary>
 	public int a1 = 90;
-	private int aa;
+	private int roll;
 
 	public int a2 = 95;
-	private int r;
+	private int door;
 
 	/// <summary>
 	/// Each wave lowers a1 by 7 and a2 by 3, so heavier waves grow more likely; e.g. after one wave
@@ -47,8 +47,8 @@ public class LevelScript : MonoBehaviour
 	/// Both timers start at one second, so the first wave and first ammo drop come about a second
 	/// after the level starts.
 	/// </summary>
-	private float t = 1f;
-	private float ta = 1f;
+	private float spawnTimer = 1f;
+	private float ammoSpawnTimer = 1f;
 	
 	void OnEnable()
 	{
@@ -68,32 +68,32 @@ public class LevelScript : MonoBehaviour
 
 	void Update()
 	{
-		if (t > 0)
+		if (spawnTimer > 0)
 		{
-			t -= Time.deltaTime;
+			spawnTimer -= Time.deltaTime;
 		}
 		else
 		{
-			t = spawnTime;
+			spawnTimer = spawnTime;
 			SpawnAI();
 		}
-		if (ta > 0)
+		if (ammoSpawnTimer > 0)
 		{
-			ta -= Time.deltaTime;
+			ammoSpawnTimer -= Time.deltaTime;
 		}
 		else
 		{
-			ta = ammoSpawnTime;
+			ammoSpawnTimer = ammoSpawnTime;
 			SpawnAmmo();
 		}
 	}
 	
 	public void SpawnAI()
 	{
-		// Random.Range with ints excludes the upper bound, so aa is 0..99.
-		aa = Random.Range(0, 100);
+		// Random.Range with ints excludes the upper bound, so roll is 0..99.
+		roll = Random.Range(0, 100);
 
-		if (aa <= a1)
+		if (roll <= a1)
 		{
 			// Light wave: every door opens and gets one type-1 enemy.
 			foreach (GameObject s in spawnPoints)
@@ -104,7 +104,7 @@ public class LevelScript : MonoBehaviour
 				Instantiate(currentAI, currentSpawnPoint.transform.position, Quaternion.identity);
 			}
 		}
-		if (aa > a1 && aa <= a2)
+		if (roll > a1 && roll <= a2)
 		{
 			// spawnTime starts at 25 and loses 0.2 per wave, so this branch is skipped on the
 			// first three waves (25, 24.8, 24.6) and only spawns mixed waves from the fourth call.
@@ -112,27 +112,27 @@ public class LevelScript : MonoBehaviour
 			{
 				// Picks which of doors 0 and 1 gets the type-2 enemy; the second roll does the
 				// same for doors 2 and 3.
-				r = Random.Range(0, 2);
+				door = Random.Range(0, 2);
 
-				if (r == 0)
+				if (door == 0)
 				{
 					Spawn(0, 2);
 					Spawn(1, 1);
 				}
-				if (r == 1)
+				if (door == 1)
 				{
 					Spawn(0, 1);
 					Spawn(1, 2);
 				}
 
-				r = Random.Range(2, 4);
+				door = Random.Range(2, 4);
 
-				if (r == 2)
+				if (door == 2)
 				{
 					Spawn(2, 2);
 					Spawn(3, 1);
 				}
-				if (r == 3)
+				if (door == 3)
 				{
 					Spawn(2, 1);
 					Spawn(3, 2);
@@ -149,36 +149,36 @@ public class LevelScript : MonoBehaviour
 				}
 			}
 		}
-		if (aa > a2)
+		if (roll > a2)
 		{
 			// Heavy waves below 24.3 put one type-3 enemy at a random door and type-1 enemies at
 			// the other three.
 			if (spawnTime < 24.3f)
 			{
-				r = Random.Range(0, 4);
+				door = Random.Range(0, 4);
 
-				if (r == 0)
+				if (door == 0)
 				{
 					Spawn(0, 3);
 					Spawn(1, 1);
 					Spawn(2, 1);
 					Spawn(3, 1);
 				}
-				if (r == 1)
+				if (door == 1)
 				{
 					Spawn(0, 1);
 					Spawn(1, 3);
 					Spawn(2, 1);
 					Spawn(3, 1);
 				}
-				if (r == 2)
+				if (door == 2)
 				{
 					Spawn(0, 1);
 					Spawn(1, 1);
 					Spawn(2, 3);
 					Spawn(3, 1);
 				}
-				if (r == 3)
+				if (door == 3)
 				{
 					Spawn(0, 1);
 					Spawn(1, 1);
@@ -245,13 +245,13 @@ public class LevelScript : MonoBehaviour
 	{
 		// Picks a random point 15 units up inside a fixed area and drops ammo only if it and four
 		// points one unit around it all land on the object named "Terrain".
-		Vector3 aaa = new Vector3(Random.Range(110, 180), 15, Random.Range(160, 220));
-		Vector3 p2 = new Vector3(aaa.x + 1, aaa.y, aaa.z);
-		Vector3 p3 = new Vector3(aaa.x - 1, aaa.y, aaa.z);
-		Vector3 p4 = new Vector3(aaa.x, aaa.y, aaa.z + 1);
-		Vector3 p5 = new Vector3(aaa.x, aaa.y, aaa.z - 1);
+		Vector3 p1 = new Vector3(Random.Range(110, 180), 15, Random.Range(160, 220));
+		Vector3 p2 = new Vector3(p1.x + 1, p1.y, p1.z);
+		Vector3 p3 = new Vector3(p1.x - 1, p1.y, p1.z);
+		Vector3 p4 = new Vector3(p1.x, p1.y, p1.z + 1);
+		Vector3 p5 = new Vector3(p1.x, p1.y, p1.z - 1);
 		
-		if (Physics.Raycast(aaa, Vector3.down, out hit, 50))
+		if (Physics.Raycast(p1, Vector3.down, out hit, 50))
 		{
 			if (hit.collider.gameObject.name == "Terrain")
 			{
@@ -271,7 +271,7 @@ public class LevelScript : MonoBehaviour
 										{
 											if (hit.collider.gameObject.name == "Terrain")
 											{
-												Instantiate(ammoList[Random.Range(0, ammoList.Count)], aaa, Quaternion.identity);
+												Instantiate(ammoList[Random.Range(0, ammoList.Count)], p1, Quaternion.identity);
 											}
 										}
 									}
