@@ -20,12 +20,12 @@ public class LevelScript1 : MonoBehaviour
 	private GameObject currentSpawnPoint;
 
 	private float spawnTime = 20;
-	private float t = 1f;
+	private float spawnTimer = 1f;
 	private float ammoSpawnTime = 20;
-	private float ta = 1f;
+	private float ammoSpawnTimer = 1f;
 	
-	private int enemuCount;
-	private int enemyDie;
+	private int enemyCount;
+	private int enemiesKilled;
 
 	private int currentLevel;
 	public int playerScores;
@@ -84,7 +84,7 @@ public class LevelScript1 : MonoBehaviour
 
 			// The enemy count is taken before spawning starts, since spawning removes entries from
 			// enemyList.
-			enemuCount = FindObjectOfType<LevelClass>().enemyList.Count;  
+			enemyCount = FindObjectOfType<LevelClass>().enemyList.Count;  
 		}
 		else
 		{
@@ -98,13 +98,13 @@ public class LevelScript1 : MonoBehaviour
 	
 	void Update()
 	{
-		if (t > 0)
+		if (spawnTimer > 0)
 		{
-			t -= Time.deltaTime;
+			spawnTimer -= Time.deltaTime;
 		}
 		else
 		{
-			t = spawnTime;
+			spawnTimer = spawnTime;
 		
 			if (FindObjectOfType<LevelClass>().enemyList.Count > 0)
 			{
@@ -120,13 +120,13 @@ public class LevelScript1 : MonoBehaviour
 			}
 		}
 		
-		if (ta > 0)
+		if (ammoSpawnTimer > 0)
 		{
-			ta -= Time.deltaTime;
+			ammoSpawnTimer -= Time.deltaTime;
 		}
 		else
 		{
-			ta = ammoSpawnTime;
+			ammoSpawnTimer = ammoSpawnTime;
 			
 			if (FindObjectOfType<LevelClass>().ammoList.Count > 0)
 			{
@@ -152,10 +152,10 @@ public class LevelScript1 : MonoBehaviour
 	
 	public void EnemyDie()
 	{
-		enemyDie = enemyDie + 1;
+		enemiesKilled = enemiesKilled + 1;
 		
 		// The level clears once the kill count reaches the number of enemies listed at start.
-		if (enemyDie >= enemuCount)
+		if (enemiesKilled >= enemyCount)
 		{
 			Debug.Log("Level Clear!!");
 			LevelDone();
@@ -242,28 +242,28 @@ public class LevelScript1 : MonoBehaviour
 		}
 	}
 	
-	public void ReportPlayerAchievement(int a)
+	public void ReportPlayerAchievement(int achievement)
 	{
 		// Values outside 1..5 leave the name empty.
 		string achievementName = string.Empty;
 		
-		if (a == 1)
+		if (achievement == 1)
 		{
 			achievementName = "YOUR_ACHIEVEMENT_ID_1";
 		}
-		else if (a == 2)
+		else if (achievement == 2)
 		{
 			achievementName = "YOUR_ACHIEVEMENT_ID_2";
 		}
-		else if (a == 3)
+		else if (achievement == 3)
 		{
 			achievementName = "YOUR_ACHIEVEMENT_ID_3";
 		}
-		else if (a == 4)
+		else if (achievement == 4)
 		{
 			achievementName = "YOUR_ACHIEVEMENT_ID_4";
 		}
-		else if (a == 5)
+		else if (achievement == 5)
 		{
 			achievementName = "YOUR_ACHIEVEMENT_ID_5";
 		}
