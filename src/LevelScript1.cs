@@ -64,7 +64,7 @@ public class LevelScript1 : MonoBehaviour
 		}
 		else
 		{
-			GameObject newPlayer = Instantiate(FPSPlayerPrefab, playerStartPoint.position, Quaternion.identity) as GameObject;
+			GameObject newPlayer = Instantiate(FPSPlayerPrefab, playerStartPoint.position, Quaternion.identity);
 			
 			newPlayer.name = "FPSPlayer";
 		}
