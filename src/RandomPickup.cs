@@ -10,25 +10,25 @@ public class RandomPickup : MonoBehaviour
 	public GameObject particle1;
 	public GameObject particle2;
 	
-	private bool take;
+	private bool taken;
 
 	private GameObject weapon;
 	
 	private GameObject player;
 	
-	int a;
+	int roll;
 	
 	void OnTriggerEnter(Collider other)
 	{
-		// take stops a second touch from giving another item during the two seconds before the
+		// taken stops a second touch from giving another item during the two seconds before the
 		// crate is destroyed.
-		if (other.gameObject.tag == "Player" && !take)
+		if (other.gameObject.tag == "Player" && !taken)
 		{
 			RandomItem();
 	
 			GetComponent<AudioSource>().Play();
 	
-			take = true;
+			taken = true;
 
 			gameObject.GetComponent<MeshRenderer>().enabled = false;
 			particle2.SetActive(true);
@@ -49,33 +49,33 @@ public class RandomPickup : MonoBehaviour
 	void RandomItem()
 	{
 		// Seven equal outcomes from 0..6: four weapons, 25 health, fast run, or 25 damage.
-		a = Random.Range(0, 7);
+		roll = Random.Range(0, 7);
 	
-		if (a == 0)
+		if (roll == 0)
 		{
 			AddWeapon(0);
 		}
-		else if (a == 1)
+		else if (roll == 1)
 		{
 			AddWeapon(1);
 		}
-		else if (a == 2)
+		else if (roll == 2)
 		{
 			AddWeapon(2);
 		}
-		else if (a == 3)
+		else if (roll == 3)
 		{
 			AddWeapon(3);
 		}
-		else if (a == 4)
+		else if (roll == 4)
 		{
 			FindObjectOfType<PlayerHealth>().AddHealth(25);
 		}
-		else if (a == 5)
+		else if (roll == 5)
 		{
 			FindObjectOfType<FPSController>().FastRun();
 		}
-		else if (a == 6)
+		else if (roll == 6)
 		{
 			FindObjectOfType<PlayerHealth>().ApplyDamage(25);
 		}
@@ -84,22 +84,22 @@ public class RandomPickup : MonoBehaviour
 	/// <summary>
 	/// Indices 0..2 use WeaponController and 3 uses ShotgunController.
 	/// </summary>
-	void AddWeapon(int weaponName)
+	void AddWeapon(int weaponIndex)
 	{
-		int i = 0;
+		int owned = 0;
 		
 		player = GameObject.FindGameObjectWithTag("Player");
 		
-		weapon = player.GetComponent<WeaponChange>().AllWeaponList[weaponName];
+		weapon = player.GetComponent<WeaponChange>().AllWeaponList[weaponIndex];
 		
 		foreach (GameObject w in player.GetComponent<WeaponChange>().weaponList)
 		{
 			// An owned weapon gets one extra clip of reserve ammo.
 			if (w.name == weapon.name)
 			{
-				i = i + 1;
+				owned = owned + 1;
 			
-				if (weaponName < 3)
+				if (weaponIndex < 3)
 				{
 					weapon.GetComponent<WeaponController>().bullets = weapon.GetComponent<WeaponController>().bullets + weapon.GetComponent<WeaponController>().bulletsClip;
 				
@@ -121,11 +121,11 @@ public class RandomPickup : MonoBehaviour
 		}
 		
 		// A new weapon is added with an empty reserve and one full clip loaded.
-		if (i == 0)
+		if (owned == 0)
 		{
 			player.GetComponent<WeaponChange>().weaponList.Add(weapon);
 			
-			if (weaponName < 3)
+			if (weaponIndex < 3)
 			{
 				weapon.GetComponent<WeaponController>().bullets = 0;
 				weapon.GetComponent<WeaponController>()._bullets = weapon.GetComponent<WeaponController>().bulletsClip;
